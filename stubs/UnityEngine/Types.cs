@@ -161,7 +161,7 @@ namespace UnityEngine
 
 		public static float Range(float minInclusive, float maxInclusive)
 		{
-			return minInclusive + (float)generator.NextDouble() * (maxInclusive - minInclusive);
+			return minInclusive + generator.Next((1 << 24) + 1) / (float)(1 << 24) * (maxInclusive - minInclusive);
 		}
 	}
 
