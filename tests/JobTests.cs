@@ -46,12 +46,20 @@ public class JobTests
 	Animator Guardian(int i) => KM.KahenHa[i].GetComponent<Animator>();
 
 	/// <summary>
-	/// Delivers a gem, stands until the look or quiz at 3 s, and with seed 1 walks into the look.
+	/// Delivers a gem, then stands until just after the look or quiz at 3 s.
 	/// </summary>
-	void DeliverThenWalkIntoTheLook()
+	void DeliverAndStandPastThreeSeconds()
 	{
 		Walk(1.9f);
 		Scene.Run(1.15f);
+	}
+
+	/// <summary>
+	/// With seed 1, walks into the look.
+	/// </summary>
+	void DeliverThenWalkIntoTheLook()
+	{
+		DeliverAndStandPastThreeSeconds();
 		Walk(0.1f);
 	}
 
@@ -157,8 +165,7 @@ public class JobTests
 	void StartQuiz()
 	{
 		Random.InitState(3);
-		Walk(1.9f);
-		Scene.Run(1.15f);
+		DeliverAndStandPastThreeSeconds();
 		Assert.True(Quiz.Btns.activeSelf);
 		Assert.False(Player.enabled);
 		Assert.All(KM.KahenHa, k => Assert.Equal("EnemyStand_Anim 1", k.GetComponent<Animator>().state));
