@@ -37,8 +37,8 @@ public class Kahen : MonoBehaviour
 	void Update()
 	{
 		// PlayerInSight is set only through ThePlayerInSight, and RitualAgain clears it, so
-		// walking is punished only during a look.
-		if(Player.walking && PlayerInSight)
+		// walking is punished only during a look, and only once, before the kill rush starts.
+		if(Player.walking && PlayerInSight && !KillHimbool)
 		{
 			ManageKahens.KillHim();
 		}

@@ -143,10 +143,13 @@ public class JobTests
 	{
 		Scene.Run(3.05f);
 		Assert.Equal("EnemyAtten_Anim 1", Guardian(2).state);
+		Guardian(0).events["EnemyRightAttack_Anim"] = "Attacked";
+		AttackCount attacks = KM.KahenHa[0].AddComponent<AttackCount>();
 		Walk(0.1f);
 		Assert.True(GameManager.GameisOver);
 		Assert.Equal(new[] { "EnemyRightAttack_Anim", "EnemyLeftAttack_Anim", "EnemyLeftAttack_Anim" }, KM.KahenHa.Select(k => k.GetComponent<Animator>().state));
 		Scene.Run(2);
+		Assert.Equal(1, attacks.count);
 		Assert.All(KM.KahenHa, k => Assert.Equal(Player.transform.position, k.transform.position));
 	}
 
@@ -258,5 +261,18 @@ public class JobTests
 		ChoiceMove_Script item = Quiz.QuizItems[0].GetComponent<ChoiceMove_Script>();
 		item.enabled = true;
 		Assert.Equal(1.5f, item.LevelSpeed);
+	}
+}
+
+/// <summary>
+/// Counts the attack clip's starts, through an event that the test puts on the clip.
+/// </summary>
+class AttackCount : MonoBehaviour
+{
+	public int count;
+
+	void Attacked()
+	{
+		count++;
 	}
 }
