@@ -33,7 +33,7 @@ public static class Scene
 		KahenManager km = Make("KahenManager").AddComponent<KahenManager>();
 		gm.KahenManagerr = km;
 		km.Player = gm.Player;
-		km.Levels = new[] { Level(5, false), Level(6, true), Level(7, true) };
+		km.Levels = new[] { Level(3, false), Level(3.6f, true), Level(4.2f, true) };
 		km.KahenHa = new[] { new Vector2(-2, 1), new Vector2(5, 1), new Vector2(1.5f, 4) }.Select((at, i) => Guardian(km, at, i)).ToArray();
 
 		Quiz_Script quiz = Make("Quiz").AddComponent<Quiz_Script>();

@@ -21,9 +21,8 @@ public class GameManager : MonoBehaviour
     {
         if (GameisOver == false)
         {
-            // DecreaseTimeBy is divided by 100 and taken every frame, so the drain depends on
-            // frame rate rather than elapsed time.
-            TimeBar.value -= KahenManagerr.Levels[KahenManager.CurrentLevel].DecreaseTimeBy / 100;
+            // DecreaseTimeBy is taken per second of elapsed time, whatever the frame rate.
+            TimeBar.value -= KahenManagerr.Levels[KahenManager.CurrentLevel].DecreaseTimeBy * Time.deltaTime;
         }
 
         // This compares exactly to zero, which relies on the slider clamping its value at its

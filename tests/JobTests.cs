@@ -110,11 +110,16 @@ public class JobTests
 	}
 
 	[Fact]
-	public void TimeBarDrainsEachFrameAndEndsTheRunAtZero()
+	public void TimeBarDrainsPerSecondAtAnyFrameRateAndEndsTheRunAtZero()
 	{
 		Scene.Run(1);
 		Assert.Equal(97, GM.TimeBar.value, 1);
-		Scene.Run(33);
+		for (int frame = 0; frame < 30; frame++)
+		{
+			Engine.Frame(1f / 30);
+		}
+		Assert.Equal(94, GM.TimeBar.value, 1);
+		Scene.Run(32);
 		Assert.Equal(0, GM.TimeBar.value);
 		Assert.True(GameManager.GameisOver);
 	}
